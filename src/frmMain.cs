@@ -760,6 +760,7 @@ namespace SXapp
             this.clearLogToolStripMenuItem.Name = "clearLogToolStripMenuItem";
             this.clearLogToolStripMenuItem.Size = new System.Drawing.Size(119, 22);
             this.clearLogToolStripMenuItem.Text = "&Clear Log";
+            this.clearLogToolStripMenuItem.Click += new System.EventHandler(this.btnClearLog_Click);
             // 
             // statusStrip
             // 
@@ -954,7 +955,7 @@ namespace SXapp
             {
                 prgBar.Visible = true;
                 _SetStatus("Changing password...", _LogStatusType.Progress);
-                sxSvc._ChangePasswordAsync(txt_email.Text, cp._PwdCur, cp._PwdNew, cp._PwdNew2, sxSvcInfo);
+                sxSvc._ChangePasswordAsync(txt_email.Text, cp._PwdCur, cp.NewPassword, cp.ConfirmPassword, sxSvcInfo);
             }
         }
 
