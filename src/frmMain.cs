@@ -1093,7 +1093,6 @@ namespace SXapp
                 {
                     txtStats[i].Enabled = true;
                 }
-                this.tabPage2.BringToFront();
                 txtSStxt.Enabled = true;
                 txtSSlnk.Enabled = true;
                 lnkChgPwd.Enabled = true;
@@ -1115,7 +1114,6 @@ namespace SXapp
                 {
                     txtStats[i].Enabled = false;
                 }
-                this.tabPage1.BringToFront();
                 txtSStxt.Enabled = false;
                 txtSSlnk.Enabled = false;
                 lnkChgPwd.Enabled = false;
