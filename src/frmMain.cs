@@ -321,6 +321,7 @@ namespace SXapp
                 if (!msgrIF.CheckRunning())
                 {
                     b_MsgrRunning = false;
+                    b_MsgrLoggedIn = false;
                     _SetStatus("Yahoo Messenger 9 not running", _LogStatusType.NOK);
                     tmrInside.Stop();
                 }
