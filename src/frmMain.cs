@@ -188,7 +188,6 @@ namespace SXapp
         {
             Show();
             WindowState = FormWindowState.Normal;
-            ShowInTaskbar = true;
             this.Activate();
         }
 
@@ -240,7 +239,6 @@ namespace SXapp
         {
             if (WindowState == FormWindowState.Minimized)
             {
-                ShowInTaskbar = false;
                 Hide();
                 notifyIcon.ShowBalloonTip(5000, Application.ProductName, "Double click this icon when you need me again", ToolTipIcon.Info);
             }
@@ -922,16 +920,13 @@ namespace SXapp
                 _SetStatus("We are online!", _LogStatusType.OK);
 
                 sxSvcInfo = lr.si;
+                Properties.Settings.Default.b_RememberPassword = chkRememberPassword.Checked;
                 if (chkRememberPassword.Checked)
                 {
-                    Properties.Settings.Default.b_RememberPassword = true;
                     Properties.Settings.Default.usr_email = txt_email.Text;
                     Properties.Settings.Default.usr_pwd = _ProtectPassword(txt_pwd.Text);
                 }
-                if (chkSignInAutomatically.Checked)
-                {
-                    Properties.Settings.Default.b_SignInAutomatically = true;
-                }
+                Properties.Settings.Default.b_SignInAutomatically = chkSignInAutomatically.Checked;
                 Properties.Settings.Default.Save();
                 _SetControls4Login(true);
                 _SetStatus("Getting your current status...", _LogStatusType.Progress);
