@@ -44,10 +44,12 @@ namespace SXapp
     public delegate void GetCVCfromServer(_SecInfo si);
 
     /// <summary>
-    /// The status handed from the worker task to the form
+    /// The sign-in handed from the form to the worker task, and the status handed back
     /// </summary>
     public class cTaskComData
     {
+        public string email;
+        public string pwd;
         public string stxt;
         public string slnk;
     }

@@ -230,6 +230,7 @@ namespace SXapp
             {
                 oKey.DeleteValue("Status eXchange Application", false);
             }
+            oKey.Close();
         }
 
         /// <summary>
@@ -289,6 +290,8 @@ namespace SXapp
                 #region default the window is clickable
 
                 default:
+                    taskComData.email = txt_email.Text;
+                    taskComData.pwd = txt_pwd.Text;
                     bkgStatusTaker.RunWorkerAsync(taskComData);
                     sxState = _SXstates.Request_for_Status_in_Progress;
                     break;
@@ -359,7 +362,7 @@ namespace SXapp
             SXservice oSXservice = new SXservice();
             try
             {
-                _LoginResult lr = oSXservice._PerformLogin(txt_email.Text, txt_pwd.Text, Application.ProductVersion);
+                _LoginResult lr = oSXservice._PerformLogin(taskComData.email, taskComData.pwd, Application.ProductVersion);
                 oSXservice.PreAuthenticate = true;
                 oSXservice.Credentials = new NetworkCredential(SXutils.Md5Hash(lr.si.rc.ToString() + (lr.si.time & 1023).ToString()), SXutils.Md5Hash((lr.si.time & 1023).ToString() + lr.si.rc.ToString()));
                 _GetNewStatusResult gnsr = oSXservice._GetNewStatus(lr.si, Application.ProductVersion, msgrIF.UserID, msgrIF.MsgrType + msgrIF.MsgrVersion, b_RightBehavior);
@@ -367,7 +370,7 @@ namespace SXapp
                 {
                     if (gnsr.msg.Length > 0)
                     {
-                        MessageBox.Show(gnsr.msg, Application.ProductName + " - server message");
+                        Invoke((MethodInvoker)delegate { MessageBox.Show(gnsr.msg, Application.ProductName + " - server message"); });
                         Invoke(_setStatus, "Message displayed", _LogStatusType.OK);
                     }
                 }
@@ -386,6 +389,10 @@ namespace SXapp
                 Invoke(_setStatus, "Error getting a status for you :(", _LogStatusType.NOK);
                 taskComData.slnk = null;
                 taskComData.stxt = null;
+            }
+            finally
+            {
+                oSXservice.Dispose();
             }
         }
 
@@ -953,6 +960,7 @@ namespace SXapp
                 _SetStatus("Changing password...", _LogStatusType.Progress);
                 sxSvc._ChangePasswordAsync(txt_email.Text, cp._PwdCur, cp.NewPassword, cp.ConfirmPassword, sxSvcInfo);
             }
+            cp.Dispose();
         }
 
         /// <summary>

@@ -7,6 +7,7 @@ using System.Runtime.Serialization;
 using System.Text;
 using System.Threading;
 using System.Windows.Forms;
+using SXapp.SXSOAP;
 using Xunit;
 
 namespace SXapp.Tests
@@ -54,6 +55,23 @@ namespace SXapp.Tests
             Until(() => Log().Contains("Yahoo Messenger 9 not running"));
             ym = StartStub("YahooMessenger", "YahooMessenger", "sxtest", new List<string>());
             Until(() => Log().FindAll(l => l == "sxtest is logged in YM9").Count == 2);
+            ym.StandardInput.WriteLine("quit");
+            ym.WaitForExit();
+        }
+
+        [Fact]
+        public void Exchange_ShowsServerMessageOnTheFormsThread()
+        {
+            StartService();
+            SXservice svc = new SXservice();
+            svc._ChangeSharedStatus("bob@example.com", "bob1", "", "", svc._PerformLogin("bob@example.com", "bob1", "1.0.0").si);
+            Process ym = StartStub("YahooMessenger", "YahooMessenger", "sxtest", new List<string>());
+            Open();
+            List<bool> offThread = new List<bool>();
+            Answer("MessageBoxForm", f => { offThread.Add(f.InvokeRequired); f.Close(); });
+            SignIn("alice@example.com", "alice1");
+            Until(() => Log().Contains("Message displayed"));
+            Assert.Equal(new[] { false }, offThread);
             ym.StandardInput.WriteLine("quit");
             ym.WaitForExit();
         }
