@@ -50,10 +50,9 @@ namespace SXapp
         public static void LogException(string sz_exc)
         {
             string szFileErr = Application.StartupPath + Path.DirectorySeparatorChar + "SXexceptions.txt";
-            string sExc2 = SXutils.base64Encode(sz_exc);
             StreamWriter err = new StreamWriter(szFileErr, true);
             err.WriteLine(DateTime.Now.ToString());
-            err.WriteLine(sExc2);
+            err.WriteLine(SXutils.base64Encode(sz_exc));
             err.Close();
             System.Windows.Forms.MessageBox.Show("Error occured and information stored at\n" +
                 szFileErr 
