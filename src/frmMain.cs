@@ -260,8 +260,7 @@ namespace SXapp
                 #region verify status set
 
                 case _SXstates.Verify_Status_Set:
-                    bool b_Result = VerifyStatus();
-                    if (b_Result)
+                    if (VerifyStatus())
                     {
                         ub_InsideCounter++;     // if user does only silly things, this ticks forever
                         if (ub_InsideCounter >= 4)
