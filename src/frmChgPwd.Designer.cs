@@ -34,7 +34,7 @@ namespace SXapp
         {
             this.btnCancel = new System.Windows.Forms.Button();
             this.btnOK = new System.Windows.Forms.Button();
-            this.lblLnk = new System.Windows.Forms.Label();
+            this.lblPwdNew = new System.Windows.Forms.Label();
             this.txtPwdNew = new System.Windows.Forms.TextBox();
             this.txtPwdCurrent = new System.Windows.Forms.TextBox();
             this.lblCPwd = new System.Windows.Forms.Label();
@@ -63,15 +63,15 @@ namespace SXapp
             this.btnOK.UseVisualStyleBackColor = true;
             this.btnOK.Click += new System.EventHandler(this.btnOK_Click);
             // 
-            // lblLnk
+            // lblPwdNew
             // 
-            this.lblLnk.AutoSize = true;
-            this.lblLnk.Location = new System.Drawing.Point(14, 26);
-            this.lblLnk.Name = "lblLnk";
-            this.lblLnk.Size = new System.Drawing.Size(80, 13);
-            this.lblLnk.TabIndex = 9;
-            this.lblLnk.Text = "New password:";
-            this.lblLnk.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
+            this.lblPwdNew.AutoSize = true;
+            this.lblPwdNew.Location = new System.Drawing.Point(14, 26);
+            this.lblPwdNew.Name = "lblPwdNew";
+            this.lblPwdNew.Size = new System.Drawing.Size(80, 13);
+            this.lblPwdNew.TabIndex = 9;
+            this.lblPwdNew.Text = "New password:";
+            this.lblPwdNew.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
             // 
             // txtPwdNew
             // 
@@ -128,7 +128,7 @@ namespace SXapp
             this.Controls.Add(this.label1);
             this.Controls.Add(this.btnCancel);
             this.Controls.Add(this.btnOK);
-            this.Controls.Add(this.lblLnk);
+            this.Controls.Add(this.lblPwdNew);
             this.Controls.Add(this.txtPwdNew);
             this.Controls.Add(this.txtPwdCurrent);
             this.Controls.Add(this.lblCPwd);
@@ -147,7 +147,7 @@ namespace SXapp
 
         private System.Windows.Forms.Button btnCancel;
         private System.Windows.Forms.Button btnOK;
-        private System.Windows.Forms.Label lblLnk;
+        private System.Windows.Forms.Label lblPwdNew;
         private System.Windows.Forms.TextBox txtPwdNew;
         private System.Windows.Forms.TextBox txtPwdCurrent;
         private System.Windows.Forms.Label lblCPwd;

@@ -14,7 +14,7 @@ namespace SXapp
             txtPwdConfirm.PasswordChar = '●';
             txtPwdCurrent.PasswordChar = '●';
             txtPwdNew.PasswordChar = '●';
-            }
+        }
         /// <summary>
         /// Both checks run before anything is reported, so one message lists every problem; on any
         /// problem the dialog stays open and nothing is stored.
